@@ -29,7 +29,7 @@ namespace meltavex
 			{
 				// Output values are only readable after the procedure has run, so the array is
 				// built afterwards.
-				SqlHelper.ExecuteNonQuery ("Data Source=127.0.0.1;Initial Catalog=FlashAdRotator;Integrated Security=SSPI;", CommandType.StoredProcedure, "GetAdClicks", parameters);
+				SqlHelper.ExecuteNonQuery (System.Configuration.ConfigurationSettings.AppSettings["ConnectionString"], CommandType.StoredProcedure, "GetAdClicks", parameters);
 				string [] retVal = new string [2];
 				retVal [0]=parameters[1].Value.ToString();
 				retVal [1]=parameters[2].Value.ToString();
@@ -58,7 +58,7 @@ namespace meltavex
 
 			try
 			{
-				SqlHelper.ExecuteNonQuery ("Data Source=127.0.0.1;Initial Catalog=FlashAdRotator;Integrated Security=SSPI;", CommandType.StoredProcedure, "SaveAdClicks", parameters);
+				SqlHelper.ExecuteNonQuery (System.Configuration.ConfigurationSettings.AppSettings["ConnectionString"], CommandType.StoredProcedure, "SaveAdClicks", parameters);
 			}
 			catch(System.Exception e)
 			{

@@ -1,0 +1,1 @@
+<%@ Page Inherits="meltavex.adserver1" AutoEventWireup="false" %>
