@@ -24,10 +24,12 @@ CREATE PROCEDURE CountImpression(adid INT)
 CREATE PROCEDURE GetAdClicks(id INT, OUT clickcount INT, OUT url VARCHAR(100))
 	SELECT Ads.clickcount, Ads.url INTO clickcount, url FROM Ads WHERE Ads.id = id;
 
+-- The count goes up by one here, not to the page's clickcount (the count it read plus one), so
+-- clicks at the same time are all counted.
 DELIMITER //
 CREATE PROCEDURE SaveAdClicks(id INT, clickcount INT, ipaddress VARCHAR(30), clickdate DATETIME)
 BEGIN
-	UPDATE Ads SET Ads.clickcount = clickcount WHERE Ads.id = id;
+	UPDATE Ads SET Ads.clickcount = Ads.clickcount + 1 WHERE Ads.id = id;
 	INSERT INTO Clicks (adid, ipaddress, clickdate) VALUES (id, ipaddress, clickdate);
 END//
 DELIMITER ;

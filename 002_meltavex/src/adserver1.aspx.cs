@@ -41,8 +41,8 @@ namespace meltavex
 			}
 		}
 		/// <summary>
-		/// Stores num as the new click count for the same ID, with the visitor's address and the
-		/// current time.
+		/// Adds one to the click count for the same ID, with the visitor's address and the current
+		/// time; the database adds the one itself, so clicks at the same time are not lost.
 		/// </summary>
 		private void SaveAdClicks(int num) 
 		{
