@@ -92,8 +92,9 @@ namespace DorleVia
           {
                output.Write ("<script>alert('This page is using the DEMO version of FlashAdRotaror. Order the full version at www.adrotator-vendor.example for only $9.99');</script>"); 
 			// AddAttribute only queues the attribute for the next tag begun through this writer;
-			// the script above is written raw and does not take it.
-			if (_target!="")
+			// the script above and the Flash markup are written raw and do not take it, so it is
+			// queued only for the image link.
+			if (_target!="" && _sFlashSource==string.Empty)
 				output.AddAttribute ("Target", _target );
                
                //Render Flash if flash source attribute exists, otherwise use default render behaviour of 
@@ -108,10 +109,12 @@ namespace DorleVia
                     // The movie URL comes from the ad's ImageUrl; if that is empty,
                     // CreateChildControls in the Flash control throws while rendering.
                     flash.FileUrl = _sImageURL;
-                    // Unit values are truncated to whole numbers; an unset Width or Height has
-                    // Value 0, so the movie gets size 0 rather than the 200 default.
-                    flash.Width  =  (int)this.Width.Value;
-				flash.Height =  (int)this.Height.Value;                    
+                    // Unit values are truncated to whole numbers; an unset Width or Height
+                    // leaves the 200 default.
+                    if (!this.Width.IsEmpty)
+                         flash.Width  =  (int)this.Width.Value;
+				if (!this.Height.IsEmpty)
+					flash.Height =  (int)this.Height.Value;                    
 				
                     //Render the control
                     flash.RenderControl(output);
