@@ -72,8 +72,7 @@ namespace meltavex
 			if(!this.IsPostBack)
 			{
 				//Increment the click count is our database and redirect browser to new location
-				string [] retVal = new string [2];
-				retVal = GetAdClicks();	
+				string [] retVal = GetAdClicks();
 				// Parse throws FormatException when the stored count is empty or not numeric; a
 				// null output value becomes an empty string in GetAdClicks, so it lands here too.
 				SaveAdClicks(int.Parse(retVal[0]) + 1);
