@@ -259,16 +259,15 @@ namespace DorleVia
 			//converts the Color to a hex word
 			public string GetHexColor()
 			{
-				Color c = _background;
 				string hexColor = "";
 				// Empty and Transparent both give an empty BGCOLOR, leaving the background to the
 				// player.
 				if (_background != Color.Empty && _background != Color.Transparent)
 				{
 					// strip hex coded RGB values from color type
-					String Red = String.Format("{0:x}", c.R);
-					String Green = String.Format("{0:x}", c.G);
-					String Blue = String.Format("{0:x}", c.B);
+					String Red = String.Format("{0:x}", _background.R);
+					String Green = String.Format("{0:x}", _background.G);
+					String Blue = String.Format("{0:x}", _background.B);
 					// Each channel is padded to two hex digits, e.g. R=10, G=255, B=0 gives
 					// "a","ff","0", then "#0aff00".
 					if (Red.Length < 2)
@@ -356,8 +355,7 @@ namespace DorleVia
                     
                     // An empty FileUrl stops rendering with this exception instead of emitting an
                     // object tag with no movie.
-                    Exception ex = new Exception("You must use the FileUrl property to specify the location of a Macromedia Flash movie (.swf).");
-                    throw(ex);
+                    throw new Exception("You must use the FileUrl property to specify the location of a Macromedia Flash movie (.swf).");
 				}
 				
 			// set basic options
@@ -417,10 +415,8 @@ namespace DorleVia
 
 				// The whole markup is one literal child, so it is rendered in a single piece by
 				// the base Render.
-				LiteralControl l = new LiteralControl(sb.ToString());
-
 				// add the object
-				Controls.Add(l);
+				Controls.Add(new LiteralControl(sb.ToString()));
 			}
 		    #endregion
           }
